@@ -29,6 +29,7 @@ public class mobileIntegration : MonoBehaviour
 		{
 			MARKET_URL = LevelSelection.market_url_full;
 		}
+		inicializar();
 	}
 
 	public static void inicializar()
