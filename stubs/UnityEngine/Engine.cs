@@ -98,8 +98,7 @@ namespace UnityEngine
 
         static void SendAll(string message)
         {
-            foreach (var behaviour in Active<MonoBehaviour>())
-                if (behaviour.gameObject.active && behaviour.enabled) Call(behaviour, message, null);
+            foreach (var target in objects.ToList()) Send(target, message, null);
         }
 
         static void Call(MonoBehaviour target, string message, object argument)
