@@ -24,6 +24,8 @@ public class Railway_2x2_bifurc : MonoBehaviour
     private int state;
 
     private bool hay_tren;
+    // Wheels on the switch: a train is on it until the last one has left.
+    private int ruedas;
     private bool animacion;
 
     HighlightPlane high;
@@ -64,6 +66,7 @@ public class Railway_2x2_bifurc : MonoBehaviour
     public virtual void  OnTriggerEnter ( Collider other  ){
 		
 		if(other.tag=="trainpoint"){
+			ruedas++;
 			hay_tren=true;
 			// Highlighting stays off until FixedUpdate sees no train and no animation playing.
 			animacion=true;
@@ -106,7 +109,8 @@ public class Railway_2x2_bifurc : MonoBehaviour
 	public virtual void  OnTriggerExit ( Collider other  ){
 		
 		if(other.tag=="trainpoint"){
-			hay_tren=false;
+			ruedas--;
+			hay_tren=ruedas>0;
 			TrainWheelsMove wheels= other.GetComponent<TrainWheelsMove>(); 
 			wheels.setTipoVia(0, transform.rigidbody.rotation*Vector3.right ,cx, cz, ang, false);
 		}

@@ -86,11 +86,13 @@ public class Semaforo : MonoBehaviour
 
                 estado = SEMAFORO_VERDE;
                 time_remaining = 0;
-                // Both tramo1 and tramo2 are used here without a null check, unlike in Start.
                 Railway_1x1 tramo = tramo1.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
                 tramo.setFrenando(false);
-                tramo = tramo2.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
-                tramo.setFrenando(false);
+                if (tramo2 != null)
+                {
+                    tramo = tramo2.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
+                    tramo.setFrenando(false);
+                }
                 // With no flare, the look is driven by animation instead of texture and flare.
                 if (light_flare != null)
                 {
@@ -129,8 +131,11 @@ public class Semaforo : MonoBehaviour
             time_remaining = 5;
             Railway_1x1 tramo = tramo1.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
             tramo.setFrenando(true);
-            tramo = tramo2.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
-            tramo.setFrenando(true);
+            if (tramo2 != null)
+            {
+                tramo = tramo2.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
+                tramo.setFrenando(true);
+            }
             if (light_flare != null)
             {
                 renderer.material.SetTexture("_MainTex", textRojo);

@@ -72,6 +72,10 @@ public class PieceTests : Level
         Assert.Equal(4, Lead("train_red").tipo_via);
         Tap(SwitchX, SwitchY);
         Assert.Equal(2, WorldUpdater.num_clicks);
+        // The leading wheel is off, the rear wheel still on it.
+        while (Lead("train_red").tipo_via == 4) Engine.Frame();
+        Tap(SwitchX, SwitchY);
+        Assert.Equal(2, WorldUpdater.num_clicks);
     }
 
     [Fact]
@@ -109,6 +113,22 @@ public class PieceTests : Level
         Assert.Equal(y, flare.position.y);
         Assert.False(light.tramo1.GetComponent<Railway_1x1>().frenando || light.tramo2.GetComponent<Railway_1x1>().frenando);
         Assert.True(Train("train_red").velocidad_actual > 0);
+    }
+
+    [Fact]
+    public void Light_WithOnePiece_RedThenGreenAgain()
+    {
+        var light = Find("Traffic_light_01").GetComponent<Semaforo>();
+        var flare = Find("light_flare").transform;
+        light.tramo2 = null;
+        Play();
+        Tap(LightX, LightY);
+        Assert.True(light.tramo1.GetComponent<Railway_1x1>().frenando);
+        Assert.Equal(Color.red, flare.renderer.material.color);
+        Engine.Wait(5);
+        Assert.False(light.tramo1.GetComponent<Railway_1x1>().frenando);
+        Assert.Equal(Color.green, flare.renderer.material.color);
+        Assert.False(Saw("error"));
     }
 
     [Fact]
