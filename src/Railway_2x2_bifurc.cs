@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// A two-by-two switch. Clicking it toggles between the straight and curved routes, and it refuses

@@ -41,7 +41,7 @@ public class Rocks : MonoBehaviour
 
         // Room is made for exactly three "via" children; a fourth one would overflow the array,
         // and fewer than three leave null slots that the loops below will hit.
-        vias = (Transform[])new UnityScript.Lang.Array(3).ToBuiltin(typeof(Transform));
+        vias = new Transform[3];
         int n = 0;
         foreach(Transform ua in transform)// Son 3 vías
         {

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -140,7 +139,7 @@ public class WorldUpdater : MonoBehaviour
 		ding_clip = (AudioClip)Resources.Load("Audio/Rails/Start", typeof(AudioClip));
 		yahoo_clip = (AudioClip)Resources.Load("Audio/WinLoose/Level complete con yahoo", typeof(AudioClip));
 		// Odd and even scene indices load "Try again1" and "Try again2" by turns.
-		try_again_clip = (AudioClip)Resources.Load(RuntimeServices.op_Addition("Audio/WinLoose/Try again", (object)(Application.loadedLevel % 2 + 1)), typeof(AudioClip));
+		try_again_clip = (AudioClip)Resources.Load("Audio/WinLoose/Try again" + (Application.loadedLevel % 2 + 1), typeof(AudioClip));
 		int @int = PlayerPrefs.GetInt("GameAudio", 1);
 		if (@int == 0)
 		{
@@ -370,7 +369,7 @@ public class WorldUpdater : MonoBehaviour
 		{
 			// Changes MainMenu's shared anchor for later labels.
 			MainMenu.default_anchor = TextAnchor.UpperLeft;
-			MainMenu.showLabel((float)Screen.width * 0.84f, 0, (float)Screen.width * 0.19f, (float)Screen.height * 0.2f, 30, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)gold_earned), "/"), (object)targetMoney));
+			MainMenu.showLabel((float)Screen.width * 0.84f, 0, (float)Screen.width * 0.19f, (float)Screen.height * 0.2f, 30, gold_earned + "/" + targetMoney);
 			position = new Rect((float)Screen.width * 0.785f, (float)Screen.width * (float)0, (float)Screen.width * 0.05f, (float)Screen.width * 0.05f);
 			buttonstyle.normal.background = (Texture2D)tex_gold;
 			// GUI.Button is used here only to draw the icon; its click result is ignored.
@@ -379,7 +378,7 @@ public class WorldUpdater : MonoBehaviour
 		if (has_tnt)
 		{
 			MainMenu.default_anchor = TextAnchor.UpperLeft;
-			MainMenu.showLabel((float)Screen.width * 0.75f, 0, (float)Screen.width * 0.1f, (float)Screen.height * 0.2f, 30, RuntimeServices.op_Addition(string.Empty, (object)num_tnt_restantes));
+			MainMenu.showLabel((float)Screen.width * 0.75f, 0, (float)Screen.width * 0.1f, (float)Screen.height * 0.2f, 30, num_tnt_restantes.ToString());
 			position = new Rect((float)Screen.width * 0.685f, 0f - (float)Screen.width * 0.01f, (float)Screen.width * 0.06f, (float)Screen.width * 0.06f);
 			buttonstyle.normal.background = (Texture2D)tex_bomb;
 			GUI.Button(position, string.Empty, buttonstyle);
@@ -434,7 +433,7 @@ public class WorldUpdater : MonoBehaviour
 			// completed with no stars.
 			if (!finish_done)
 			{
-				PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("LevelComplete_", (object)MainMenu.currentWorld), "_"), (object)MainMenu.currentLevel), checked(1 + num));
+				PlayerPrefs.SetInt("LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel, checked(1 + num));
 				PlayerPrefs.Save();
 				finish_done = true;
 			}

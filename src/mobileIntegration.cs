@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -57,7 +56,7 @@ public class mobileIntegration : MonoBehaviour
 	/// </summary>
 	public static void trackPageView(string page)
 	{
-		if (!RuntimeServices.EqualityOperator(androidTracker, null))
+		if (androidTracker != null)
 		{
 			androidTracker.Call("trackPageView", page);
 		}
@@ -65,7 +64,7 @@ public class mobileIntegration : MonoBehaviour
 
 	public static void trackStop()
 	{
-		if (!RuntimeServices.EqualityOperator(androidTracker, null))
+		if (androidTracker != null)
 		{
 			androidTracker.Call("trackStop");
 		}
