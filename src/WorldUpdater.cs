@@ -33,7 +33,7 @@ public class WorldUpdater : MonoBehaviour
 	[HideInInspector]
 	public int finish_result;
 
-	private GameObject[] respawns;
+	private GameObject[] trains;
 
 	private GameObject txt;
 
@@ -109,27 +109,20 @@ public class WorldUpdater : MonoBehaviour
 	/// </summary>
 	public WorldUpdater()
 	{
-		moveSpeed = (float)3;
+		moveSpeed = 3f;
 		time_to_start = 5f;
-	}
-
-	static WorldUpdater()
-	{
 	}
 
 	public virtual void Start()
 	{
-		float num = (float)0 + (float)Screen.width;
-		float height = (float)Screen.height;
-		float num2 = num / height;
-		float num3 = num2;
+		float aspect = (float)Screen.width / Screen.height;
 		// Field of view follows the aspect ratio: 16:9 (1.7777) gives 14, and 4:3 (1.333) gives t
 		// = 1.0, so 18. Lerp clamps wider screens to 14.
-		float num4 = -2.25f * (num3 - 1.7777f);
-		GetComponent<Camera>().fieldOfView = Mathf.Lerp((float)14, (float)18, num4);
-		float num5 = 0.05f;
+		float t = -2.25f * (aspect - 1.7777f);
+		GetComponent<Camera>().fieldOfView = Mathf.Lerp(14, 18, t);
+		float margin = 0.05f;
 		// A 5% margin on every side, so on a 1280x720 screen the backdrop is 1152x648 at (64, 36).
-		rect_bg = new Rect((float)Screen.width * num5, (float)Screen.height * num5, (float)Screen.width * (1f - 2f * num5), (float)Screen.height * (1f - 2f * num5));
+		rect_bg = new Rect((float)Screen.width * margin, (float)Screen.height * margin, (float)Screen.width * (1f - 2f * margin), (float)Screen.height * (1f - 2f * margin));
 		// These counters are static and shared with other scripts, so they must be reset for each
 		// level load.
 		num_clicks = 0;
@@ -140,10 +133,9 @@ public class WorldUpdater : MonoBehaviour
 		yahoo_clip = (AudioClip)Resources.Load("Audio/WinLoose/Level complete con yahoo", typeof(AudioClip));
 		// Odd and even scene indices load "Try again1" and "Try again2" by turns.
 		try_again_clip = (AudioClip)Resources.Load("Audio/WinLoose/Try again" + (Application.loadedLevel % 2 + 1), typeof(AudioClip));
-		int @int = PlayerPrefs.GetInt("GameAudio", 1);
-		if (@int == 0)
+		if (PlayerPrefs.GetInt("GameAudio", 1) == 0)
 		{
-			AudioListener.volume = (float)0;
+			AudioListener.volume = 0f;
 			AudioListener.pause = true;
 		}
 		else
@@ -154,7 +146,7 @@ public class WorldUpdater : MonoBehaviour
 		start_time = Time.realtimeSinceStartup;
 		// Time is frozen until the countdown ends. Timers on the start screen therefore use
 		// realtimeSinceStartup, not Time.time.
-		Time.timeScale = (float)0;
+		Time.timeScale = 0f;
 		rect_title = new Rect((float)Screen.width * 0.1f, (float)Screen.height * 0.2f, (float)Screen.width * 0.8f, (float)Screen.height * 0.4f);
 		rect_button_levels = new Rect((float)Screen.width * 0.25f, (float)Screen.height * 0.6f, (float)Screen.width * 0.1f, (float)Screen.width * 0.1f);
 		rect_button_restart = new Rect((float)Screen.width * 0.45f, (float)Screen.height * 0.6f, (float)Screen.width * 0.1f, (float)Screen.width * 0.1f);
@@ -173,7 +165,7 @@ public class WorldUpdater : MonoBehaviour
 		tex_bomb = (Texture)Resources.Load("Buttons/bomb");
 		tex_gold = (Texture)Resources.Load("Buttons/gold");
 		tex_bg = (Texture)Resources.Load("Buttons/playbg");
-		respawns = GameObject.FindGameObjectsWithTag("Player");
+		trains = GameObject.FindGameObjectsWithTag("Player");
 		txt = GameObject.Find("wintext");
 		if (txt != null)
 		{
@@ -211,34 +203,28 @@ public class WorldUpdater : MonoBehaviour
 		// held, which only re-sets the same values.
 		if (Application.platform == RuntimePlatform.Android && (Input.GetKey(KeyCode.Menu) || Input.GetKey(KeyCode.Home) || Input.GetKey(KeyCode.Escape)))
 		{
-			Time.timeScale = (float)0;
+			Time.timeScale = 0f;
 			state = 2;
 		}
-		RaycastHit raycastHit = default(RaycastHit);
-		int i = 0;
-		int touchCount = Input.touchCount;
-		checked
+		RaycastHit raycastHit;
+		// Touches are ignored before play, while paused and after the result. Only the Began
+		// phase counts, so a held finger taps once.
+		for (int i = 0; i < Input.touchCount; i++)
 		{
-			// Touches are ignored before play, while paused and after the result. Only the Began
-			// phase counts, so a held finger taps once.
-			for (; i < touchCount; i++)
+			if (state == 0 || state == 2 || finished)
 			{
-				if (state == 0 || state == 2 || finished)
-				{
-					continue;
-				}
-				if (Input.GetTouch(i).phase != TouchPhase.Began)
-				{
-					continue;
-				}
-				Ray ray = GetComponent<Camera>().ScreenPointToRay(Input.GetTouch(i).position);
-				int num = 512;
-				if (Physics.Raycast(ray, out raycastHit, (float)num))
-				{
-					// The raycast reaches 512 units. The object hit is sent OnMouseUp, so the same
-					// handlers work for touch and mouse.
-					raycastHit.transform.SendMessage("OnMouseUp");
-				}
+				continue;
+			}
+			if (Input.GetTouch(i).phase != TouchPhase.Began)
+			{
+				continue;
+			}
+			Ray ray = GetComponent<Camera>().ScreenPointToRay(Input.GetTouch(i).position);
+			if (Physics.Raycast(ray, out raycastHit, 512))
+			{
+				// The raycast reaches 512 units. The object hit is sent OnMouseUp, so the same
+				// handlers work for touch and mouse.
+				raycastHit.transform.SendMessage("OnMouseUp");
 			}
 		}
 	}
@@ -251,31 +237,25 @@ public class WorldUpdater : MonoBehaviour
 	/// </summary>
 	public virtual int checkFinal()
 	{
-		bool flag = true;
-		bool flag2 = false;
-		checked
+		bool all_finished = true;
+		bool lost = false;
+		foreach (GameObject obj in trains)
 		{
-			int i = 0;
-			int num = respawns.Length;
-			for (; i < num; i++)
+			TrainMovement train = obj.GetComponent<TrainMovement>();
+			if (train.color > 0 && !train.is_wagon && !train.finalizado)
 			{
-				GameObject obj = respawns[i];
-				TrainMovement component = obj.GetComponent(typeof(TrainMovement)) as TrainMovement;
-				if (component.color > 0 && !component.is_wagon && !component.finalizado)
-				{
-					flag = false;
-				}
-				if (!component.is_wagon && component.finalizado && !component.finalizado_ok)
-				{
-					flag2 = true;
-				}
-				if (component.descarrilado == 1 && component.tiempo_descarrilado >= (float)3)
-				{
-					flag2 = true;
-				}
+				all_finished = false;
 			}
-			return (!flag2) ? ((!flag) ? 0 : ((!(gold_earned >= (float)targetMoney)) ? 1 : 2)) : 1;
+			if (!train.is_wagon && train.finalizado && !train.finalizado_ok)
+			{
+				lost = true;
+			}
+			if (train.descarrilado == 1 && train.tiempo_descarrilado >= 3)
+			{
+				lost = true;
+			}
 		}
+		return lost ? 1 : (!all_finished ? 0 : (gold_earned >= targetMoney ? 2 : 1));
 	}
 
 	public virtual void OnGUI()
@@ -289,11 +269,11 @@ public class WorldUpdater : MonoBehaviour
 			{
 				time_to_start = 2f - (Time.realtimeSinceStartup - start_time);
 				showBG();
-				MainMenu.showLabel(0, 0, Screen.width, (float)Screen.height * 0.7f, 100, (!(time_to_start > (float)1)) ? "Go!" : "Ready?");
-				if (time_to_start <= (float)0 || GUI.Button(rect_button_restart, tex_play, butstyle))
+				MainMenu.showLabel(0, 0, Screen.width, (float)Screen.height * 0.7f, 100, time_to_start > 1 ? "Ready?" : "Go!");
+				if (time_to_start <= 0 || GUI.Button(rect_button_restart, tex_play, butstyle))
 				{
-					AudioSource.PlayClipAtPoint(ding_clip, base.transform.position);
-					Time.timeScale = (float)1;
+					AudioSource.PlayClipAtPoint(ding_clip, transform.position);
+					Time.timeScale = 1f;
 					state = 1;
 				}
 			}
@@ -303,7 +283,7 @@ public class WorldUpdater : MonoBehaviour
 				MainMenu.showLabel(rect_tut.left + rect_tut.width * 0.1f, rect_tut.top, rect_tut.width * 0.8f, rect_tut.height * 0.8f, 30, tutorial);
 				if (GUI.Button(rect_tutplay, tex_play, butstyle))
 				{
-					AudioSource.PlayClipAtPoint(click_clip, base.transform.position);
+					AudioSource.PlayClipAtPoint(click_clip, transform.position);
 					tutorial = null;
 					// The countdown restarts from the moment the tutorial is dismissed.
 					start_time = Time.realtimeSinceStartup;
@@ -317,18 +297,18 @@ public class WorldUpdater : MonoBehaviour
 			MainMenu.showLabel(0, 0, Screen.width, (float)Screen.height * 0.7f, 100, "Paused");
 			if (GUI.Button(rect_button_next, tex_play, butstyle))
 			{
-				AudioSource.PlayClipAtPoint(click_clip, base.transform.position);
-				Time.timeScale = (float)1;
+				AudioSource.PlayClipAtPoint(click_clip, transform.position);
+				Time.timeScale = 1f;
 				state = 1;
 			}
 			if (GUI.Button(rect_button_levels, tex_levels, butstyle))
 			{
-				AudioSource.PlayClipAtPoint(click_clip, base.transform.position);
+				AudioSource.PlayClipAtPoint(click_clip, transform.position);
 				Application.LoadLevel(0);
 			}
 			if (GUI.Button(rect_button_restart, tex_restart, butstyle))
 			{
-				AudioSource.PlayClipAtPoint(click_clip, base.transform.position);
+				AudioSource.PlayClipAtPoint(click_clip, transform.position);
 				MainMenu.loadLevel();
 			}
 			return;
@@ -348,20 +328,20 @@ public class WorldUpdater : MonoBehaviour
 				// a win, where the star animation uses it.
 				if (!is_yahoo)
 				{
-					AudioSource.PlayClipAtPoint(yahoo_clip, base.transform.position);
+					AudioSource.PlayClipAtPoint(yahoo_clip, transform.position);
 					is_yahoo = true;
 					time_finish = Time.realtimeSinceStartup;
 				}
 			}
 			else if (end > 0 && !is_yahoo)
 			{
-				AudioSource.PlayClipAtPoint(try_again_clip, base.transform.position);
+				AudioSource.PlayClipAtPoint(try_again_clip, transform.position);
 				is_yahoo = true;
 			}
 			if (GUI.Button(rect_button_pause, tex_pause, butstyle))
 			{
-				AudioSource.PlayClipAtPoint(click_clip, base.transform.position);
-				Time.timeScale = (float)0;
+				AudioSource.PlayClipAtPoint(click_clip, transform.position);
+				Time.timeScale = 0f;
 				state = 2;
 			}
 		}
@@ -370,7 +350,7 @@ public class WorldUpdater : MonoBehaviour
 			// Changes MainMenu's shared anchor for later labels.
 			MainMenu.default_anchor = TextAnchor.UpperLeft;
 			MainMenu.showLabel((float)Screen.width * 0.84f, 0, (float)Screen.width * 0.19f, (float)Screen.height * 0.2f, 30, gold_earned + "/" + targetMoney);
-			position = new Rect((float)Screen.width * 0.785f, (float)Screen.width * (float)0, (float)Screen.width * 0.05f, (float)Screen.width * 0.05f);
+			position = new Rect((float)Screen.width * 0.785f, 0, (float)Screen.width * 0.05f, (float)Screen.width * 0.05f);
 			buttonstyle.normal.background = (Texture2D)tex_gold;
 			// GUI.Button is used here only to draw the icon; its click result is ignored.
 			GUI.Button(position, string.Empty, buttonstyle);
@@ -393,39 +373,38 @@ public class WorldUpdater : MonoBehaviour
 			MainMenu.showLabel(0, 0, Screen.width, (float)Screen.height * 0.55f, 90, "Level complete!");
 			if (GUI.Button(rect_button_next, tex_next, butstyle))
 			{
-				AudioSource.PlayClipAtPoint(click_clip, base.transform.position);
+				AudioSource.PlayClipAtPoint(click_clip, transform.position);
 				MainMenu.loadNextLevel();
 			}
 			// Stars are 3 minus the clicks over minClicks, floored at 0, plus 1 for each full 100
 			// gold, capped at 3. For example, minClicks 4, 6 clicks and 150 gold gives 1 + 1 = 2.
-			int num = checked(3 - (num_clicks - minClicks));
-			if (num < 0)
+			int stars = 3 - (num_clicks - minClicks);
+			if (stars < 0)
 			{
-				num = 0;
+				stars = 0;
 			}
-			num = checked((int)((float)num + Mathf.Floor(gold_earned / 100f)));
-			if (num > 3)
+			stars = (int)(stars + Mathf.Floor(gold_earned / 100f));
+			if (stars > 3)
 			{
-				num = 3;
+				stars = 3;
 			}
-			float num2 = (float)Screen.width * 0.1f;
+			float star_size = (float)Screen.width * 0.1f;
 			buttonstyle.normal.background = (Texture2D)tex_star;
-			float num3 = 0.5f;
-			float num4 = 0f;
-			int num5 = 0;
-			for (; num5 < num; num5 = checked(num5 + 1))
+			float star_delay = 0.5f;
+			float grow = 0f;
+			for (int i = 0; i < stars; i++)
 			{
 				// Each star appears 0.5 s after the one before it and grows from its center to
 				// full size over 0.5 s. Stars are 1.5 widths apart, within a 4-width span centered
 				// on the screen.
-				if (!(Time.realtimeSinceStartup - time_finish < num3 * (float)num5))
+				if (Time.realtimeSinceStartup - time_finish >= star_delay * i)
 				{
-					num4 = (Time.realtimeSinceStartup - time_finish - num3 * (float)num5) / num3;
-					if (!(num4 <= 1f))
+					grow = (Time.realtimeSinceStartup - time_finish - star_delay * i) / star_delay;
+					if (grow > 1f)
 					{
-						num4 = 1f;
+						grow = 1f;
 					}
-					position = new Rect(((float)Screen.width - 4f * num2) / 2f + (float)num5 * (num2 * 1.5f) + num2 * (1f - num4) / 2f, (float)Screen.height * 0.4f + num2 * (1f - num4) / 2f, num2 * num4, num2 * num4);
+					position = new Rect(((float)Screen.width - 4f * star_size) / 2f + i * (star_size * 1.5f) + star_size * (1f - grow) / 2f, (float)Screen.height * 0.4f + star_size * (1f - grow) / 2f, star_size * grow, star_size * grow);
 					GUI.Button(position, string.Empty, buttonstyle);
 				}
 			}
@@ -433,7 +412,7 @@ public class WorldUpdater : MonoBehaviour
 			// completed with no stars.
 			if (!finish_done)
 			{
-				PlayerPrefs.SetInt("LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel, checked(1 + num));
+				PlayerPrefs.SetInt("LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel, 1 + stars);
 				PlayerPrefs.Save();
 				finish_done = true;
 			}
@@ -444,12 +423,12 @@ public class WorldUpdater : MonoBehaviour
 		}
 		if (GUI.Button(rect_button_levels, tex_levels, butstyle))
 		{
-			AudioSource.PlayClipAtPoint(click_clip, base.transform.position);
+			AudioSource.PlayClipAtPoint(click_clip, transform.position);
 			Application.LoadLevel(0);
 		}
 		if (GUI.Button(rect_button_restart, tex_restart, butstyle))
 		{
-			AudioSource.PlayClipAtPoint(click_clip, base.transform.position);
+			AudioSource.PlayClipAtPoint(click_clip, transform.position);
 			MainMenu.loadLevel();
 		}
 	}
@@ -457,13 +436,10 @@ public class WorldUpdater : MonoBehaviour
 	public virtual void showBG()
 	{
 		// Tint drawn at 65% black, then reset to white so later controls are not darkened.
-		GUI.color = new Color((float)0, (float)0, (float)0, 0.65f);
+		GUI.color = new Color(0, 0, 0, 0.65f);
 		buttonstyle.normal.background = (Texture2D)tex_bg;
 		GUI.Box(rect_bg, string.Empty, buttonstyle);
-		GUI.color = new Color((float)1, (float)1, (float)1, (float)1);
+		GUI.color = new Color(1, 1, 1, 1);
 	}
 
-	public virtual void Main()
-	{
-	}
 }

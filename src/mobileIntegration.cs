@@ -38,8 +38,7 @@ public class mobileIntegration : MonoBehaviour
 			// The JNI thread is attached before any Java object is made. The initialized flag
 			// keeps the tracker and activity from being created twice.
 			AndroidJNI.AttachCurrentThread();
-			AndroidJavaObject androidJavaObject = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			currentActivity = androidJavaObject.GetStatic<AndroidJavaObject>("currentActivity");
+			currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
 			androidTracker = new AndroidJavaObject("com.melrotia.androidtracker.Alerts", currentActivity, PREFS_NAME, ANALYTICS_KEY);
 			initGame();
 			initialized = true;
@@ -71,10 +70,6 @@ public class mobileIntegration : MonoBehaviour
 	}
 
 	public virtual void Update()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }
