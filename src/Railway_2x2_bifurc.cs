@@ -46,13 +46,13 @@ public class Railway_2x2_bifurc : MonoBehaviour
         {
             // The curve centre sits 7.5 units from the piece, at 45 degrees minus the yaw. Type 1
             // turns the other way by pi, type 2 by minus pi/2, which mirrors the curve.
-            cx = transform.position.x - 7.5f * Mathf.Cos(0.7853982f - ang + 3.1415927f);
-            cz = transform.position.z - 7.5f * Mathf.Sin(0.7853982f - ang + 3.1415927f);
+            cx = transform.position.x - 7.5f * Mathf.Cos(Mathf.PI / 4 - ang + Mathf.PI);
+            cz = transform.position.z - 7.5f * Mathf.Sin(Mathf.PI / 4 - ang + Mathf.PI);
         }
         else
         {
-            cx = transform.position.x - 7.5f * Mathf.Cos(0.7853982f - ang - 1.5707964f);
-            cz = transform.position.z - 7.5f * Mathf.Sin(0.7853982f - ang - 1.5707964f);
+            cx = transform.position.x - 7.5f * Mathf.Cos(Mathf.PI / 4 - ang - Mathf.PI / 2);
+            cz = transform.position.z - 7.5f * Mathf.Sin(Mathf.PI / 4 - ang - Mathf.PI / 2);
         }
 
         // These visibility flags must stay in step with state: the b mesh is shown for MODO_RECTA
@@ -95,8 +95,8 @@ public class Railway_2x2_bifurc : MonoBehaviour
 				}
 				else
 				{
-					cx2 = cx - Mathf.Cos(3.1415927f - ang) * 5 - 7.850f * Mathf.Sin(ang);
-					cz2 = cz - Mathf.Sin(3.1415927f -  ang) * 5 - 7.850f * Mathf.Cos(ang);	
+					cx2 = cx - Mathf.Cos(Mathf.PI - ang) * 5 - 7.850f * Mathf.Sin(ang);
+					cz2 = cz - Mathf.Sin(Mathf.PI -  ang) * 5 - 7.850f * Mathf.Cos(ang);	
 				}
 				wheels.setTipoVia(4, transform.rigidbody.rotation*Vector3.right, cx2, cz2, ang, false);
 			}

@@ -17,8 +17,8 @@ public class Railway_2x2_curve : MonoBehaviour
         ang = transform.rotation.ToEulerAngles().y;
         // The centre lies 7.5 units from the piece at an angle of pi/4 - yaw + pi, the same
         // formula as in type-1 switches.
-        cx = transform.position.x - 7.5f * Mathf.Cos(0.7853982f - ang + 3.1415927f);
-        cz = transform.position.z - 7.5f * Mathf.Sin(0.7853982f - ang + 3.1415927f);
+        cx = transform.position.x - 7.5f * Mathf.Cos(Mathf.PI / 4 - ang + Mathf.PI);
+        cz = transform.position.z - 7.5f * Mathf.Sin(Mathf.PI / 4 - ang + Mathf.PI);
     }
 
     public virtual void  OnTriggerEnter ( Collider other  ){
