@@ -39,7 +39,7 @@ public class Railway_2x2_bifurc : MonoBehaviour
     public virtual void Start()
     {
         // The highlight plane is found on the grandparent; Start fails if it is missing.
-        high = transform.parent.parent.transform.Find("hilight_plane").GetComponent<HighlightPlane>() as HighlightPlane;
+        high = transform.parent.parent.Find("hilight_plane").GetComponent<HighlightPlane>();
 
         ang = transform.rotation.ToEulerAngles().y;
         if (tipo_bifurcacion == 1)

@@ -41,12 +41,12 @@ public class Semaforo : MonoBehaviour
         Railway_1x1 tramo = null;
         if (tramo1 != null)
         {
-            tramo = tramo1.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
+            tramo = tramo1.GetComponentInChildren<Railway_1x1>();
             tramo.setSemaforo(this);
         }
         if (tramo2 != null)
         {
-            tramo = tramo2.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
+            tramo = tramo2.GetComponentInChildren<Railway_1x1>();
             tramo.setSemaforo(this);
         }
 
@@ -54,7 +54,7 @@ public class Semaforo : MonoBehaviour
         if (light_flare != null)
             light_start_pos = light_flare.transform.position.y;
 
-        high = transform.parent.transform.Find("hilight_plane").GetComponent<HighlightPlane>();
+        high = transform.parent.Find("hilight_plane").GetComponent<HighlightPlane>();
         high.setEnabled();
 
     }
@@ -86,11 +86,11 @@ public class Semaforo : MonoBehaviour
 
                 estado = SEMAFORO_VERDE;
                 time_remaining = 0;
-                Railway_1x1 tramo = tramo1.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
+                Railway_1x1 tramo = tramo1.GetComponentInChildren<Railway_1x1>();
                 tramo.setFrenando(false);
                 if (tramo2 != null)
                 {
-                    tramo = tramo2.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
+                    tramo = tramo2.GetComponentInChildren<Railway_1x1>();
                     tramo.setFrenando(false);
                 }
                 // With no flare, the look is driven by animation instead of texture and flare.
@@ -129,11 +129,11 @@ public class Semaforo : MonoBehaviour
             high.setClick();
             estado = SEMAFORO_ROJO;
             time_remaining = 5;
-            Railway_1x1 tramo = tramo1.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
+            Railway_1x1 tramo = tramo1.GetComponentInChildren<Railway_1x1>();
             tramo.setFrenando(true);
             if (tramo2 != null)
             {
-                tramo = tramo2.GetComponentInChildren<Railway_1x1>() as Railway_1x1;
+                tramo = tramo2.GetComponentInChildren<Railway_1x1>();
                 tramo.setFrenando(true);
             }
             if (light_flare != null)

@@ -7,10 +7,6 @@ using UnityEngine;
 [Serializable]
 public class SemaforoClicker : MonoBehaviour
 {
-    public SemaforoClicker()
-    {
-    }
-
     public virtual void OnMouseUp()
     {
         Semaforo semaforo = transform.Find("Traffic_light_01").GetComponent<Semaforo>();
